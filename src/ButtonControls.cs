@@ -16,9 +16,9 @@ public class ButtonControls : MonoBehaviour
 
     public void LateUpdate()
     {
-        // Checked every frame, so adl.Play restarts the loop from the start whenever it has
-        // stopped.
-        if (!ad.isPlaying)
+        // Checked every frame; adl.Play runs only once neither source is playing, so the loop
+        // restarts each time it has ended.
+        if (!ad.isPlaying && !adl.isPlaying)
         {
             adl.Play();
         }

@@ -118,7 +118,7 @@ public class DialogueManager : MonoBehaviour
 
     public void Music()
     {
-        // Every day uses Loop1 as its loop; any day outside 1 to 6 keeps the previous audioSource.
+        // Day N pairs GirisN with LoopN; any day outside 1 to 6 keeps the previous audioSource.
         switch (PlayerPrefs.GetInt("Day",1))
         {
             case 1:
@@ -127,23 +127,23 @@ public class DialogueManager : MonoBehaviour
                 break;
             case 2:
                 audioSource = Giris2;
-                audioSourceL = Loop1;
+                audioSourceL = Loop2;
                 break;
             case 3:
                 audioSource = Giris3;
-                audioSourceL = Loop1;
+                audioSourceL = Loop3;
                 break; 
             case 4:
                 audioSource = Giris4;
-                audioSourceL = Loop1;
+                audioSourceL = Loop4;
                 break;
             case 5:
                 audioSource = Giris5;
-                audioSourceL = Loop1;
+                audioSourceL = Loop5;
                 break;
             case 6:
                 audioSource = Giris6;
-                audioSourceL = Loop1;
+                audioSourceL = Loop6;
                 break;
         }
         audioSource.Play();
