@@ -63,9 +63,15 @@ public static class Engine
         foreach (var behaviour in Behaviours()) Call(behaviour, "LateUpdate");
     }
 
+    // The components of type T on objects active in the hierarchy, in scene order.
+    internal static IEnumerable<T> Active<T>()
+    {
+        return Objects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>();
+    }
+
     static List<MonoBehaviour> Behaviours()
     {
-        return Objects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+        return Active<MonoBehaviour>().ToList();
     }
 
     static void Call(MonoBehaviour behaviour, string method)

@@ -41,7 +41,7 @@ public class Object
 
     public static T FindObjectOfType<T>() where T : Object
     {
-        return Engine.Objects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+        return Engine.Active<T>().FirstOrDefault();
     }
 }
 
