@@ -412,9 +412,8 @@ public class DialogueManager : MonoBehaviour
         }
         StartDialogue(cs[csc].text7);
         csc++;
-        publicdo();
-        // csc has already been advanced, so this reads the next case's flag.
-        if (!cs[csc].ignoreble)
+        // csc has already been advanced, so csc - 1 is the lost case.
+        if (!cs[csc - 1].ignoreble)
         {
             PlayerPrefs.SetInt("Ignores",PlayerPrefs.GetInt("Ignores",0) + 1);
         }
@@ -423,6 +422,7 @@ public class DialogueManager : MonoBehaviour
         {
             FiredScene.SetActive(true);
         }
+        publicdo();
     }
 
     public void publicdo()
@@ -472,8 +472,8 @@ public class DialogueManager : MonoBehaviour
         }
 
         // Two cases per day: day 1 ends at csc 2, day 3 at csc 6; the scene reloads with the next
-        // day's music and scene.
-        if (PlayerPrefs.GetInt("Day",1)*2 == PlayerPrefs.GetInt("csc",0))
+        // day's music and scene, unless the fired ending is showing.
+        if (PlayerPrefs.GetInt("Day",1)*2 == PlayerPrefs.GetInt("csc",0) && !FiredScene.activeSelf)
         {
             PlayerPrefs.SetInt("Day",PlayerPrefs.GetInt("Day",1) + 1);
             SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
@@ -499,8 +499,7 @@ public class DialogueManager : MonoBehaviour
         else
         {
             csc++;
-            publicdo();
-            if (!cs[csc].ignoreble)
+            if (!cs[csc - 1].ignoreble)
             {
                 PlayerPrefs.SetInt("Ignores",PlayerPrefs.GetInt("Ignores",0) + 1);
             }
@@ -508,13 +507,7 @@ public class DialogueManager : MonoBehaviour
             {
                 FiredScene.SetActive(true);
             }
-            // This path adds one more strike on top of the ignoreble check, so it can count two in
-            // one call.
-            PlayerPrefs.SetInt("Ignores",PlayerPrefs.GetInt("Ignores",0) + 1);
-            if (PlayerPrefs.GetInt("Ignores",0) == 2)
-            {
-                FiredScene.SetActive(true);
-            }
+            publicdo();
         }
     }
 }

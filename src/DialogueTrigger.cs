@@ -26,12 +26,6 @@ public class DialogueTrigger : MonoBehaviour
             FindObjectOfType<DialogueManager>().itspoliced = true;
         }
 
-        // lose runs before StartDialogue below, which then replaces the bubble lose started.
-        if (itsdead)
-        {
-            FindObjectOfType<DialogueManager>().lose();
-        }
-        
         if (itsstart)
         {
             FindObjectOfType<DialogueManager>().BAC = false;
@@ -48,6 +42,11 @@ public class DialogueTrigger : MonoBehaviour
         }
         
         FindObjectOfType<DialogueManager>().StartDialogue(dialogue);
+        // lose runs after StartDialogue, so the losing bubble replaces this button's line.
+        if (itsdead)
+        {
+            FindObjectOfType<DialogueManager>().lose();
+        }
         if (itsdone)
         {
             FindObjectOfType<DialogueManager>().itemselect = true;

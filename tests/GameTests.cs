@@ -68,10 +68,13 @@ public class GameTests
     }
 
     [Fact]
-    public void TurningAwayLosesTheCaseWithNoStrikeBeforeAnIgnorebleOne()
+    public void TurningAwayLosesTheCaseAndCountsAStrikeUnlessItIsIgnoreble()
     {
-        Assert.Contains("Line \"Sorry.\"", Play(1, 0, 0, Serve + "click Reply3")[4]);
-        Assert.Equal("1 1 0", Saved());
+        Assert.Contains("Strike1\nStrike2 grey\nWork\n  NewButton *\nReplies\nPTP\n  PT\n    Name \"You\"\n    Line \"Sorry.\"",
+            Play(1, 0, 0, Serve + "click Reply3")[4]);
+        Assert.Equal("1 1 1", Saved());
+        Play(1, 1, 0, Serve + "click Reply3");
+        Assert.Equal("2 2 0", Saved());
     }
 
     [Fact]
@@ -80,13 +83,16 @@ public class GameTests
         Play(3, 4, 0, Serve + "click Reply4");
         Assert.Equal("3 5 0", Saved());
         Play(3, 5, 0, Serve + "click Reply4");
-        Assert.Equal("4 6 2", Saved());
+        Assert.Equal("4 6 1", Saved());
+        Play(1, 1, 0, Serve + "click Reply4");
+        Assert.Equal("2 2 0", Saved());
     }
 
     [Fact]
     public void SecondStrikeShowsFiredSceneWhichResetsProgress()
     {
-        var screens = Play(3, 4, 1, Serve + "click Reply3\nclick FiredScene");
+        // Case 5 is the last of day 3: the fired ending stays up instead of the next day.
+        var screens = Play(3, 5, 1, Serve + "click Reply3\nclick FiredScene");
         Assert.Contains("FiredScene *", screens[4]);
         Assert.StartsWith("Menu\n", screens[5]);
         Assert.Equal("1 0 0", Saved());
@@ -130,7 +136,7 @@ public class GameTests
         Assert.Contains("Item3 Crate scale 0.75 *\nItem4 Safe scale 0.75 *", screens[7]);
         Assert.Contains("Line \"Smart choice.\"\nGoodScene *", screens[8]);
         Assert.Contains("DeadScene *", Play(6, 10, 0, toMafia + "click MafiaReply1\nclick Item0")[8]);
-        Assert.Contains("DeadScene *", Play(6, 10, 0, toMafia + "click MafiaReply2")[7]);
+        Assert.Contains("Line \"Too bad.\"\nDeadScene *", Play(6, 10, 0, toMafia + "click MafiaReply2")[7]);
         Assert.StartsWith("Menu\n", Play(6, 10, 0, toMafia + "click MafiaReply3")[7]);
     }
 
