@@ -27,7 +27,7 @@ public class Convertions : ScriptableObject
     public int trueone;
 
     /// <summary>
-    /// When true, a lost case of the following customer adds no strike.
+    /// When true, losing this case adds no strike.
     /// </summary>
     public bool ignoreble;
 
