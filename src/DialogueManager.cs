@@ -44,8 +44,8 @@ public class DialogueManager : MonoBehaviour
     public bool diadone;
 
     private int buttonscount;
-    private GameObject a;
-    private GameObject b;
+    private GameObject playerBubble;
+    private GameObject customerBubble;
 
     public Texts mafiaD;
     public Texts mafiaY;
@@ -227,14 +227,14 @@ public class DialogueManager : MonoBehaviour
         
         // Only one player bubble lives at a time; the previous one is removed before the new one
         // is made.
-        Destroy(a);
+        Destroy(playerBubble);
         
-        a = Instantiate(PT, PTP.transform.position, Quaternion.identity);
-        a.transform.SetParent(PTP.transform);
+        playerBubble = Instantiate(PT, PTP.transform.position, Quaternion.identity);
+        playerBubble.transform.SetParent(PTP.transform);
         
         // The prefab must have the name Text as child 0 and the dialogue Text as child 1.
-        dialogueText = a.transform.GetChild(1).GetComponent<Text>();
-        nameText = a.transform.GetChild(0).GetComponent<Text>();
+        dialogueText = playerBubble.transform.GetChild(1).GetComponent<Text>();
+        nameText = playerBubble.transform.GetChild(0).GetComponent<Text>();
         
         nameText.text = text.name;
         
@@ -252,13 +252,13 @@ public class DialogueManager : MonoBehaviour
 
     public void AnswerDialogue()
     {
-        Destroy(b);
+        Destroy(customerBubble);
         
-        b = Instantiate(NT, NTP.transform.position, Quaternion.identity);
-        b.transform.SetParent(NTP.transform);
+        customerBubble = Instantiate(NT, NTP.transform.position, Quaternion.identity);
+        customerBubble.transform.SetParent(NTP.transform);
 
-        CustomerText = b.transform.GetChild(1).GetComponent<Text>();
-        b.transform.GetChild(0).GetComponent<Text>().text = CustomerName;
+        CustomerText = customerBubble.transform.GetChild(1).GetComponent<Text>();
+        customerBubble.transform.GetChild(0).GetComponent<Text>().text = CustomerName;
         
         Nsentences.Clear();
         
@@ -373,8 +373,8 @@ public class DialogueManager : MonoBehaviour
     IEnumerator destroycon()
     {
         // Hides both bubbles, then reveals shelf items one by one, 0.05 s apart.
-        b.SetActive(false);
-        a.SetActive(false);
+        customerBubble.SetActive(false);
+        playerBubble.SetActive(false);
         for (int i = 0; i < Items.Length; i++)
         {
             Items[i].SetActive(true);
@@ -384,8 +384,8 @@ public class DialogueManager : MonoBehaviour
 
     public void finish()
     {
-        b.SetActive(true);
-        a.SetActive(true);
+        customerBubble.SetActive(true);
+        playerBubble.SetActive(true);
         // Case 11 is the last one; winning shows the good ending and csc is not advanced.
         if (csc == 11)
         {
@@ -401,8 +401,8 @@ public class DialogueManager : MonoBehaviour
 
     public void lose()
     {
-        b.SetActive(true);
-        a.SetActive(true);
+        customerBubble.SetActive(true);
+        playerBubble.SetActive(true);
         if (csc == 11)
         {
             StartDialogue(mafiaY);
@@ -431,8 +431,8 @@ public class DialogueManager : MonoBehaviour
         // case.
         PlayerPrefs.SetInt("csc",csc);
         itemselect = false;
-        b.SetActive(true);
-        a.SetActive(true);
+        customerBubble.SetActive(true);
+        playerBubble.SetActive(true);
         for (int i = 0; i < buttons.Length; i++)
         {
             buttons[i].SetActive(false);

@@ -12,14 +12,14 @@ public class SelectItem : MonoBehaviour
         dm = FindObjectOfType<DialogueManager>();
     }
 
-    public void IsSelected(GameObject a)
+    public void IsSelected(GameObject item)
     {
-        a.transform.localScale = new Vector3(1f,1f,1f);
+        item.transform.localScale = new Vector3(1f,1f,1f);
     }
     
-    public void IsSelecteded(GameObject a)
+    public void IsSelecteded(GameObject item)
     {
-        a.transform.localScale = new Vector3(0.75f,0.75f,1f);
+        item.transform.localScale = new Vector3(0.75f,0.75f,1f);
     }
 
     public void Selectitemnumber(int i)
